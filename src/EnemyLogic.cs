@@ -254,7 +254,7 @@ public class EnemyLogic : MonoBehaviour {
 
 		float up_force = 1.5f;
 		float back_force = 1.5f;
-		float original_y = my_transform.position.y;
+		float original_y = goal_position.y;
 		float t = 0.0f;
 		// A knockback lasting 0.4 s: the upward speed drops by 8 per second, so the unit rises and
 		// then falls. Its y is restored afterwards.
@@ -307,6 +307,7 @@ public class EnemyLogic : MonoBehaviour {
 				// waits in idle before firing.
 				if(phase_state == 0){
 					phase_state = 1;
+					state = UnitState.Shooting;
 					StartCoroutine(Fire());
 				} else {
 					StartIdle();
@@ -319,7 +320,7 @@ public class EnemyLogic : MonoBehaviour {
 
 	void MoveToRandomPlace(){
 		float random_x = Random.Range(min_position.x, max_position.x);
-		float random_y = my_transform.position.y;
+		float random_y = goal_position.y;
 		if(phase_state == 0){
 			// In the first phase the x is picked between max_position.x and a point 0.4 left of
 			// the current x.

@@ -1,7 +1,6 @@
 // Replaces the sprite animation package, which can't be had here. It draws nothing.
 using UnityEngine;
 
-[System.Serializable]
 public class PST_Animation {
 	public int first_frame;
 	public int frame_count;

@@ -51,7 +51,6 @@ namespace UnityEngine {
 
 	public class GameObject : Object {
 		public Transform transform;
-		public bool activeSelf = true;
 		internal List<Component> components = new List<Component>();
 
 		public GameObject(){ Add(new Transform()); }
@@ -83,7 +82,7 @@ namespace UnityEngine {
 			return null;
 		}
 
-		public void SetActive(bool value){ activeSelf = value; }
+		public void SetActive(bool value){}
 	}
 
 	public class Component : Object {

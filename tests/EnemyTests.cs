@@ -51,6 +51,7 @@ public class EnemyTests : System.IDisposable {
 	[Fact]
 	public void ShootsTheNearAllyAndWalksOn(){
 		game.allies[0].dodge = -1;
+		enemy.burst_count = 3;
 		RunToShot();
 		Assert.Equal(10.0f - enemy.damage, game.allies[0].health);
 		Assert.Equal(10.0f, game.allies[1].health);
@@ -59,10 +60,15 @@ public class EnemyTests : System.IDisposable {
 		Vector3 half = tracer.forward * (tracer.localScale.z / 2.0f);
 		Assert.InRange(Vector3.Distance(tracer.position - half, enemy.transform.position), 0.0f, 0.001f);
 		Assert.InRange(Vector2.Distance(tracer.position + half, game.allies[0].transform.position), 0.0f, 0.4f);
+		Run(0.7f);
+		enemy.ApplyDamage(1, null);
 		for(int i = 0; i < 50 && enemy.state != UnitState.Walking; i++){
 			Engine.Frame(0.02f);
 		}
 		Assert.Equal(UnitState.Walking, enemy.state);
+		Assert.Equal(3, enemy.shoot_particles.emitted);
+		Run(0.5f);
+		Assert.Equal(0.0f, enemy.transform.position.y);
 	}
 
 	[Fact]
@@ -86,6 +92,7 @@ public class EnemyTests : System.IDisposable {
 		Assert.Equal(0.6f, enemy.health_bar.Value, 4);
 		Run(0.1f);
 		Assert.True(enemy.transform.position.y > y);
+		enemy.ApplyDamage(1, null);
 		Run(0.5f);
 		Assert.Equal(y, enemy.transform.position.y);
 		Assert.Equal(Color.grey, enemy.renderer.material.colors["_TintColor"]);
