@@ -136,7 +136,7 @@ namespace UnityEngine {
 	public struct Vector2 {
 		public float x, y;
 		public Vector2(float x, float y){ this.x = x; this.y = y; }
-		public static float Distance(Vector2 a, Vector2 b){ return (float)Math.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y)); }
+		public static float Distance(Vector2 a, Vector2 b){ return Vector3.Distance(new Vector3(a.x, a.y, 0.0f), new Vector3(b.x, b.y, 0.0f)); }
 		public static implicit operator Vector2(Vector3 v){ return new Vector2(v.x, v.y); }
 	}
 
