@@ -254,7 +254,6 @@ public class EnemyLogic : MonoBehaviour {
 
 		float up_force = 1.5f;
 		float back_force = 1.5f;
-		float original_y = goal_position.y;
 		float t = 0.0f;
 		// A knockback lasting 0.4 s: the upward speed drops by 8 per second, so the unit rises and
 		// then falls. Its y is restored afterwards.
@@ -265,7 +264,7 @@ public class EnemyLogic : MonoBehaviour {
 			yield return 0;
 			t += Time.deltaTime;
 		}
-		my_transform.position = new Vector3(my_transform.position.x, original_y, my_transform.position.z);
+		my_transform.position = new Vector3(my_transform.position.x, goal_position.y, my_transform.position.z);
 		yield return 0;
 		renderer.material.SetColor("_TintColor", Color.grey);
 		yield return 0;
@@ -320,14 +319,13 @@ public class EnemyLogic : MonoBehaviour {
 
 	void MoveToRandomPlace(){
 		float random_x = Random.Range(min_position.x, max_position.x);
-		float random_y = goal_position.y;
 		if(phase_state == 0){
 			// In the first phase the x is picked between max_position.x and a point 0.4 left of
 			// the current x.
 			random_x = Random.Range(max_position.x, my_transform.position.x - 0.4f);
 		}
 
-		goal_position = new Vector3(random_x, random_y, world_z);
+		goal_position = new Vector3(random_x, goal_position.y, world_z);
 		StartWalking();
 	}
 }
